@@ -166,7 +166,7 @@ namespace 余票查询2
 			this.lb_traincode.ForeColor = System.Drawing.Color.Blue;
 			this.lb_traincode.Location = new System.Drawing.Point(0, 0);
 			this.lb_traincode.Name = "lb_traincode";
-			this.lb_traincode.Size = new System.Drawing.Size(240, 20);
+			this.lb_traincode.Size = new System.Drawing.Size(240, 24);
 			this.lb_traincode.Tag = "车次";
 			this.lb_traincode.Text = "车次";
 			this.lb_traincode.TextAlign = System.Drawing.ContentAlignment.TopCenter;
@@ -257,7 +257,7 @@ namespace 余票查询2
 			this.lb_ds.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Regular);
 			this.lb_ds.Location = new System.Drawing.Point(124, 57);
 			this.lb_ds.Name = "lb_ds";
-			this.lb_ds.Size = new System.Drawing.Size(106, 18);
+			this.lb_ds.Size = new System.Drawing.Size(106, 20);
 			this.lb_ds.Tag = "到时";
 			this.lb_ds.Text = "到时";
 			// 
@@ -275,7 +275,7 @@ namespace 余票查询2
 			this.lb_rwpj.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Regular);
 			this.lb_rwpj.Location = new System.Drawing.Point(7, 225);
 			this.lb_rwpj.Name = "lb_rwpj";
-			this.lb_rwpj.Size = new System.Drawing.Size(113, 20);
+			this.lb_rwpj.Size = new System.Drawing.Size(203, 20);
 			this.lb_rwpj.Tag = "软卧票价(上/下)";
 			this.lb_rwpj.Text = "软卧票价(上/下)";
 			// 
