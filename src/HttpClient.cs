@@ -158,7 +158,7 @@ namespace 余票查询2
                 return "-1" + excpt.Message;
             }
             // Only ASPSessionID is updated here. Each Set-Cookie header is split on ';', and the
-            // value after the first '=' of any segment naming ASP.NET_SessionId is kept. The last
+            // value after "ASP.NET_SessionId=" in any segment naming it is kept. The last
             // match wins. For example, "ASP.NET_SessionId=abc123; path=/" yields "abc123".
             for (int i = 0; i < rps.Headers.Keys.Count; i++)
             {
@@ -169,7 +169,7 @@ namespace 余票查询2
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
                         {
-                            string c1 = c.Trim();
+                            string c1 = c.Substring(c.IndexOf("ASP.NET_SessionId"));
                             ASPSessionID = c1.Substring(c1.IndexOf("=") + 1, c1.Length - c1.IndexOf("=") - 1);
                         }
                     }
@@ -239,7 +239,7 @@ namespace 余票查询2
             {
                 rps = (HttpWebResponse)rqst.GetResponse();
                 //进度条消息传递
-                pgb.Maximum = (int)rps.ContentLength + iBasePgBVal;
+                pgb.Maximum = (int)Math.Max(rps.ContentLength, 0) + iBasePgBVal;
                 pgb.Minimum = 0;
                 pgb.Value = iBasePgBVal;
                 // Lets the bar repaint and the form respond while this blocking call runs on the
@@ -260,7 +260,7 @@ namespace 余票查询2
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
                         {
-                            string c1 = c.Trim();
+                            string c1 = c.Substring(c.IndexOf("ASP.NET_SessionId"));
                             ASPSessionID = c1.Substring(c1.IndexOf("=") + 1, c1.Length - c1.IndexOf("=") - 1);
                         }
                     }
@@ -287,7 +287,7 @@ namespace 余票查询2
                     // The text read so far is re-encoded to UTF-8, so the bar counts bytes against
                     // the byte-based ContentLength rather than chars. The whole accumulated string
                     // is re-encoded on every chunk.
-                    pgb.Value = System.Text.Encoding.UTF8.GetBytes(sReturn).Length + iBasePgBVal;
+                    pgb.Value = Math.Min(System.Text.Encoding.UTF8.GetBytes(sReturn).Length + iBasePgBVal, pgb.Maximum);
                     System.Windows.Forms.Application.DoEvents();
                     Length = postreqreader.ReadBlock(cRead, 0, cRead.Length);
                     sReturn += new string(cRead, 0, Length);
@@ -303,7 +303,7 @@ namespace 余票查询2
             }
         }
         /// <summary>
-        /// param is not sent as a body for GET. Only its length is put into ContentLength.
+        /// param is not sent for GET.
         /// </summary>
         public string GetData(string url, string param)//获取页面源码
         {
@@ -322,7 +322,6 @@ namespace 余票查询2
             // Only the GET methods send the Referer property. The POST methods do not set it.
             rqst.Method = "GET"; rqst.Referer = this._Referer;
             rqst.ContentType = "application/x-www-form-urlencoded";
-            rqst.ContentLength = param.Length;
             rqst.AllowWriteStreamBuffering = false;
             //网络超时时间
             rqst.Timeout = 10000;
@@ -347,7 +346,7 @@ namespace 余票查询2
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
                         {
-                            string c1 = c.Trim();
+                            string c1 = c.Substring(c.IndexOf("ASP.NET_SessionId"));
                             ASPSessionID = c1.Substring(c1.IndexOf("=") + 1, c1.Length - c1.IndexOf("=") - 1);
                         }
                     }
@@ -392,7 +391,6 @@ namespace 余票查询2
 
             rqst.Method = "GET"; rqst.Referer = this._Referer;
             rqst.ContentType = "application/x-www-form-urlencoded";
-            rqst.ContentLength = param.Length;
             rqst.AllowWriteStreamBuffering = false;
             //网络超时时间
             rqst.Timeout = 10000;
@@ -402,7 +400,7 @@ namespace 余票查询2
             {
                 rps = (HttpWebResponse)rqst.GetResponse();
                 //进度条消息传递
-                pgb.Maximum = (int)rps.ContentLength + iBasePgBVal;
+                pgb.Maximum = (int)Math.Max(rps.ContentLength, 0) + iBasePgBVal;
                 pgb.Minimum = 0;
                 pgb.Value = iBasePgBVal;
                 System.Windows.Forms.Application.DoEvents();
@@ -420,7 +418,7 @@ namespace 余票查询2
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
                         {
-                            string c1 = c.Trim();
+                            string c1 = c.Substring(c.IndexOf("ASP.NET_SessionId"));
                             ASPSessionID = c1.Substring(c1.IndexOf("=") + 1, c1.Length - c1.IndexOf("=") - 1);
                         }
                     }
@@ -443,7 +441,7 @@ namespace 余票查询2
                 sReturn += new string(cRead, 0, Length);
                 while (Length > 0)
                 {
-                    pgb.Value = System.Text.Encoding.UTF8.GetBytes(sReturn).Length + iBasePgBVal;
+                    pgb.Value = Math.Min(System.Text.Encoding.UTF8.GetBytes(sReturn).Length + iBasePgBVal, pgb.Maximum);
                     System.Windows.Forms.Application.DoEvents();
                     Length = postreqreader.ReadBlock(cRead, 0, cRead.Length);
                     sReturn += new string(cRead, 0, Length);
@@ -500,30 +498,36 @@ namespace 余票查询2
             {
                 long totalBytes = myrp.ContentLength;
                 //重点代码，设置进度条的最大长度，totalSIze为文件总长度，以byte为单位
-                Prog.Maximum = (int)totalBytes;
+                Prog.Maximum = (int)Math.Max(totalBytes, 0);
 
                 Stream st = myrp.GetResponseStream();
                 // FileMode.Create overwrites any existing file at Filename.
                 Stream so = new System.IO.FileStream(Filename, System.IO.FileMode.Create);
 
-                long totalDownloadedByte = 0;
-                //每次读取1k字节(即每次读取一个文件片段)
-                byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
-                while (osize > 0)
+                try
                 {
-                    // The running total is updated before the chunk is written. The bar therefore
-                    // shows bytes received, in 1 KB steps, up to totalBytes.
-                    totalDownloadedByte = osize + totalDownloadedByte;
-                    System.Windows.Forms.Application.DoEvents();
-                    so.Write(by, 0, osize);
-                    //重点代码，设置进度条的当前位置，totalDownloadedByte为当前下载的字节数
-                    Prog.Value = (int)totalDownloadedByte;
-                    osize = st.Read(by, 0, (int)by.Length);
+                    long totalDownloadedByte = 0;
+                    //每次读取1k字节(即每次读取一个文件片段)
+                    byte[] by = new byte[1024];
+                    int osize = st.Read(by, 0, (int)by.Length);
+                    while (osize > 0)
+                    {
+                        // The running total is updated before the chunk is written. The bar therefore
+                        // shows bytes received, in 1 KB steps, up to totalBytes.
+                        totalDownloadedByte = osize + totalDownloadedByte;
+                        System.Windows.Forms.Application.DoEvents();
+                        so.Write(by, 0, osize);
+                        //重点代码，设置进度条的当前位置，totalDownloadedByte为当前下载的字节数
+                        Prog.Value = (int)Math.Min(totalDownloadedByte, Prog.Maximum);
+                        osize = st.Read(by, 0, (int)by.Length);
+                    }
                 }
-                //完成后关闭资源
-                so.Close();
-                st.Close();
+                finally
+                {
+                    //完成后关闭资源
+                    so.Close();
+                    st.Close();
+                }
 
                 isAccess = true;
             }

@@ -54,28 +54,34 @@ namespace 余票查询2.Tests
         static void Respond(HttpListenerContext c, byte[] body)
         {
             c.Response.AppendHeader("Set-Cookie", "ASP.NET_SessionId=abc123; path=/");
-            c.Response.ContentLength64 = body.Length;
+            // "/chunked" sends no length, so the client sees ContentLength -1.
+            if (c.Request.Url.AbsolutePath == "/chunked")
+                c.Response.SendChunked = true;
+            else
+                c.Response.ContentLength64 = body.Length;
             c.Response.OutputStream.Write(body, 0, body.Length);
         }
 
         [Theory, InlineData(false), InlineData(true)]
         public void GetData_returns_the_page_sends_the_Referer_and_keeps_the_session_id(bool withBar)
         {
-            string method = null, referer = null;
-            using (Server server = new Server(c => { method = c.Request.HttpMethod; referer = c.Request.Headers["Referer"]; Respond(c, Encoding.UTF8.GetBytes(Page)); }))
+            string method = null, referer = null, length = null;
+            using (Server server = new Server(c => { method = c.Request.HttpMethod; referer = c.Request.Headers["Referer"]; length = c.Request.Headers["Content-Length"]; Respond(c, Encoding.UTF8.GetBytes(Page)); }))
             {
                 HttpClient client = new HttpClient();
                 client.Referer = server.Url + "list";
                 ProgressBar bar = new ProgressBar();
 
-                Assert.Equal(Page, withBar ? client.GetData(server.Url, "", bar) : client.GetData(server.Url, ""));
+                Assert.Equal(Page, withBar ? client.GetData(server.Url, "from=BJP", bar) : client.GetData(server.Url, "from=BJP"));
                 Assert.Equal("GET", method);
                 Assert.Equal(server.Url + "list", referer);
+                Assert.Null(length);
                 Assert.Equal("abc123", client.ASPSessionID);
                 if (withBar)
                 {
                     Assert.Equal(Encoding.UTF8.GetByteCount(Page) + 20, bar.Maximum);
                     Assert.Equal(bar.Maximum, bar.Value);
+                    Assert.Equal(Page, client.GetData(server.Url + "chunked", "from=BJP", bar));
                 }
             }
         }
@@ -105,6 +111,7 @@ namespace 余票查询2.Tests
                 {
                     Assert.Equal(Encoding.UTF8.GetByteCount(Page) + 20, bar.Maximum);
                     Assert.Equal(bar.Maximum, bar.Value);
+                    Assert.Equal(Page, client.PostData(server.Url + "chunked", param, bar));
                 }
             }
         }
@@ -129,6 +136,10 @@ namespace 余票查询2.Tests
                     Assert.Equal("id=7", body);
                     Assert.Equal(data, File.ReadAllBytes(file));
                     Assert.Equal(data.Length, bar.Value);
+                    File.Delete(file);
+
+                    Assert.True(new HttpClient().DownFile(server.Url + "chunked", "id=7", file, bar));
+                    Assert.Equal(data, File.ReadAllBytes(file));
                     File.Delete(file);
 
                     Assert.False(new HttpClient().DownFile(server.Url + "empty", "id=7", file, bar));
