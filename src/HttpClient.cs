@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Text;
 using System.Net;
 using System.IO;
@@ -164,7 +163,7 @@ namespace 余票查询2
             {
                 if (rps.Headers.Keys[i].IndexOf("Set-Cookie") >= 0)
                 {
-                    s = ((NameValueCollection)rps.Headers)[i].ToString().Split(';');
+                    s = rps.Headers[i].Split(';');
                     foreach (string c in s)
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
@@ -179,7 +178,7 @@ namespace 余票查询2
             // GetResponse already throws for error status codes, so this check only catches other
             // non-200 statuses that reach here.
             if (rps.StatusCode.ToString() != "OK")
-                return "-1" + rps.StatusDescription.ToString();
+                return "-1" + rps.StatusDescription;
 
             StreamReader postreqreader = null;
             try
@@ -255,7 +254,7 @@ namespace 余票查询2
             {
                 if (rps.Headers.Keys[i].IndexOf("Set-Cookie") >= 0)
                 {
-                    s = ((NameValueCollection)rps.Headers)[i].ToString().Split(';');
+                    s = rps.Headers[i].Split(';');
                     foreach (string c in s)
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
@@ -267,7 +266,7 @@ namespace 余票查询2
                 }
             }
             if (rps.StatusCode.ToString() != "OK")
-                return "-1" + rps.StatusDescription.ToString();
+                return "-1" + rps.StatusDescription;
 
             StreamReader postreqreader = null;
             try
@@ -341,7 +340,7 @@ namespace 余票查询2
             {
                 if (rps.Headers.Keys[i].IndexOf("Set-Cookie") >= 0)
                 {
-                    s = ((NameValueCollection)rps.Headers)[i].ToString().Split(';');
+                    s = rps.Headers[i].Split(';');
                     foreach (string c in s)
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
@@ -353,7 +352,7 @@ namespace 余票查询2
                 }
             }
             if (rps.StatusCode.ToString() != "OK")
-                return "-1" + rps.StatusDescription.ToString();
+                return "-1" + rps.StatusDescription;
 
             StreamReader postreqreader = null;
             try
@@ -413,7 +412,7 @@ namespace 余票查询2
             {
                 if (rps.Headers.Keys[i].IndexOf("Set-Cookie") >= 0)
                 {
-                    s = ((NameValueCollection)rps.Headers)[i].ToString().Split(';');
+                    s = rps.Headers[i].Split(';');
                     foreach (string c in s)
                     {
                         if (c.IndexOf("ASP.NET_SessionId") >= 0)
@@ -425,7 +424,7 @@ namespace 余票查询2
                 }
             }
             if (rps.StatusCode.ToString() != "OK")
-                return "-1" + rps.StatusDescription.ToString();
+                return "-1" + rps.StatusDescription;
 
             StreamReader postreqreader = null;
             try
@@ -509,7 +508,7 @@ namespace 余票查询2
                     long totalDownloadedByte = 0;
                     //每次读取1k字节(即每次读取一个文件片段)
                     byte[] by = new byte[1024];
-                    int osize = st.Read(by, 0, (int)by.Length);
+                    int osize = st.Read(by, 0, by.Length);
                     while (osize > 0)
                     {
                         // The running total is updated before the chunk is written. The bar therefore
@@ -519,7 +518,7 @@ namespace 余票查询2
                         so.Write(by, 0, osize);
                         //重点代码，设置进度条的当前位置，totalDownloadedByte为当前下载的字节数
                         Prog.Value = (int)Math.Min(totalDownloadedByte, Prog.Maximum);
-                        osize = st.Read(by, 0, (int)by.Length);
+                        osize = st.Read(by, 0, by.Length);
                     }
                 }
                 finally
