@@ -34,11 +34,10 @@ namespace 余票查询2
         //返回相应地MD5值
         public static string GetMd5Str32(string str)
         {
-            string cl = str;
             string pwd = "";
             MD5 md5 = MD5.Create(); //实例化一个md5对像
             // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　 
-            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
+            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
             // Produces 32 uppercase hex chars from UTF-8 bytes, unlike GetCTMSMD5, which produces
             // lowercase hex from Encoding.Default bytes.
             for (int i = 0; i < s.Length; i++)
@@ -110,12 +109,11 @@ namespace 余票查询2
         /// </summary>
         public string PostData(string url, string param)//获取页面源码
         {
-            string uri = url;
             byte[] postBytes = Encoding.ASCII.GetBytes(param);
             HttpWebRequest rqst;
             try
             {
-                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(uri));
+                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
             }
             catch (Exception exp)
             {
@@ -201,7 +199,6 @@ namespace 余票查询2
         /// </summary>
         public string PostData(string url, string param, ProgressBar pgb)//获取页面源码
         {
-            string uri = url;
             int dwBufferSize = 256;
             // The first 20 units of the bar stand for the request phase. For example, a 1000-byte
             // body gives Maximum 1020, starting at 20.
@@ -210,7 +207,7 @@ namespace 余票查询2
             HttpWebRequest rqst;
             try
             {
-                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(uri));
+                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
             }
             catch (Exception exp)
             {
@@ -306,12 +303,11 @@ namespace 余票查询2
         /// </summary>
         public string GetData(string url, string param)//获取页面源码
         {
-            string uri = url;
             byte[] postBytes = Encoding.ASCII.GetBytes(param);
             HttpWebRequest rqst;
             try
             {
-                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(uri));
+                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
             }
             catch (Exception exp)
             {
@@ -375,13 +371,12 @@ namespace 余票查询2
         /// </summary>
         public string GetData(string url, string param, ProgressBar pgb)
         {
-            string uri = url;
             int dwBufferSize = 256;
             int iBasePgBVal = 20;
             HttpWebRequest rqst;
             try
             {
-                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(uri));
+                rqst = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
             }
             catch (Exception exp)
             {
